@@ -61,7 +61,7 @@ namespace UnityEngine
             half = new Vector3(radius, height / 2, radius);
         }
 
-        /// <summary>Moves axis by axis; an axis is refused when it would run into a solid collider of another object.</summary>
+        /// <summary>Moves axis by axis; an axis is refused when it would run into, or deeper into, a solid collider of another object.</summary>
         public void Move(Vector3 motion)
         {
             if (!enabled || !gameObject.activeInHierarchy) return;
@@ -71,8 +71,13 @@ namespace UnityEngine
                 Vector3 step = Vector3.zero;
                 step[axis] = motion[axis];
                 Bounds(out var c, out var half);
-                if (!Physics.Colliders().Any(o => !o.isTrigger && !Owns(o) && Physics.Overlap(c + step, half, o) && !Physics.Overlap(c, half, o)))
-                    transform.position += step;
+                bool blocked = Physics.Colliders().Any(o =>
+                {
+                    o.Bounds(out var oc, out var oh);
+                    return !o.isTrigger && !Owns(o) && Physics.Overlap(c + step, half, oc, oh)
+                        && (!Physics.Overlap(c, half, oc, oh) || (oc[axis] - c[axis]) * step[axis] > 0);
+                });
+                if (!blocked) transform.position += step;
             }
             velocity = Time.deltaTime > 0 ? (transform.position - start) / Time.deltaTime : Vector3.zero;
         }
@@ -143,9 +148,8 @@ namespace UnityEngine
 
         internal static IEnumerable<Collider> Colliders() => Host.Components<Collider>().Where(c => c.TakesPart);
 
-        internal static bool Overlap(Vector3 c, Vector3 half, Collider other)
+        internal static bool Overlap(Vector3 c, Vector3 half, Vector3 oc, Vector3 oh)
         {
-            other.Bounds(out var oc, out var oh);
             for (int i = 0; i < 3; i++)
                 if (Math.Abs(c[i] - oc[i]) >= half[i] + oh[i]) return false;
             return true;
@@ -197,7 +201,8 @@ namespace UnityEngine
                     Collider a = all[i], b = all[j];
                     if (a.gameObject == b.gameObject || !a.TakesPart || !b.TakesPart) continue;
                     a.Bounds(out var c, out var half);
-                    if (!Overlap(c, half, b)) continue;
+                    b.Bounds(out var oc, out var oh);
+                    if (!Overlap(c, half, oc, oh)) continue;
                     if (a.isTrigger || b.isTrigger)
                     {
                         if (HasBody(a) || HasBody(b)) now.Add((a, b));
