@@ -24,7 +24,13 @@ public static class Game
     /// <summary>End of input closes the game as a window close would.</summary>
     public static void Close() => Application.Quit();
 
-    static void Print(string what) => Output(string.Create(CultureInfo.InvariantCulture, $"{Time.time,7:0.00} {what}"));
+    static bool loaded;
+
+    static void Print(string what)
+    {
+        loaded |= what.StartsWith("scene ");
+        Output(string.Create(CultureInfo.InvariantCulture, $"{Time.time,7:0.00} {what}"));
+    }
 
     static float Number(string text) => float.Parse(text, CultureInfo.InvariantCulture);
 
@@ -53,7 +59,7 @@ public static class Game
                     Input.SetAxis(argument.Substring(0, split).Trim('"'), Number(argument.Substring(split + 1)));
                     break;
                 case "click":
-                    Frame(); // a button is clicked during a frame, after the scene's scripts have started
+                    do Frame(); while (loaded); // a button is clicked in a frame after the scene's scripts have started
                     string[] parts = argument.Split('.');
                     var script = Host.Components<MonoBehaviour>().FirstOrDefault(s => s.GetType().Name == parts[0]);
                     var method = script?.GetType().GetMethod(parts[1]) ?? throw new ArgumentException("no " + argument + " in this scene");
@@ -73,6 +79,7 @@ public static class Game
     /// <summary>One frame; a text is printed once it has stood on screen for 0.25 s.</summary>
     static void Frame()
     {
+        loaded = false;
         Host.Frame();
         var now = new Dictionary<Text, (string text, int since, bool printed)>();
         foreach (var t in Host.Components<Text>())

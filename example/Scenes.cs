@@ -217,7 +217,8 @@ static class Scenes
 
     // Store, day 1. The player starts at (0, 0.9, -12) facing +z. What is clicked stands 1.5 m ahead in the row z -10.5
     // at camera height; strafe (axis Horizontal) to its x: bags -4 (on the counter, -4.5..-2.5; let a product go at
-    // -2.9), Milk 1, Bread 2, Water 3, Chips 4 (not on the list), office door 6, locked warehouse door 8, toilet 11.
+    // -2.9), Milk 1, Bread 2, Water 3, Chips 4 (not on the list), office door 6 (open, its leaf stands at 5.5), locked
+    // warehouse door 8, toilet 11.
     // Walking ahead along x 0 (axis Vertical): the automatic door at z -5.5, then the car, which stops you at z -3.3.
     static void StoreDayOne()
     {

@@ -36,6 +36,7 @@ public class InGameUI : MonoBehaviour
     }
     public void MainMenu()
     {
+        Time.timeScale = 1;
         SceneManager.LoadScene(0);
     }
     void PauseGame()

@@ -244,7 +244,7 @@ public class KidnapCar : MonoBehaviour
         {
             aColor += 0.005f;
             eyesImage.color = new Color(0f, 0f, 0f, aColor);
-            if (aColor >= 1.15f)
+            if (aColor >= 1f && toTalk)
             {
                 SceneManager.LoadScene(2);
             }

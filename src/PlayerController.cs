@@ -23,6 +23,8 @@ public class PlayerController : MonoBehaviour
     [SerializeField]
     private InGameUI inGameUI;
     [SerializeField]
+    private Torture torture;
+    [SerializeField]
     private Text[] shoppingListPositions;
     public string[] productToButName;
     private float speed = 2.5f, sprintSpeed = 3.5f;
@@ -272,6 +274,15 @@ public class PlayerController : MonoBehaviour
                         character.enabled = false;
                         peeer = hit.transform.gameObject;
                     }
+                }
+            }
+            else if (hit.transform.gameObject.CompareTag("Rifle") || hit.transform.gameObject.CompareTag("Knife"))
+            {
+                productScanner.text = hit.transform.gameObject.tag + " [LMB]";
+                if (inputInteract)
+                {
+                    tortureDevice = hit.transform.gameObject;
+                    torture.TotureDeviceChecker();
                 }
             }
 

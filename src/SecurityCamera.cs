@@ -12,6 +12,7 @@ public class SecurityCamera : MonoBehaviour
     void Start()
     {
         redLight = transform.GetChild(0).gameObject;
+        StartCoroutine(Blinking());
     }
     private IEnumerator Blinking()
     {

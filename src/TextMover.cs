@@ -15,5 +15,6 @@ public class TextMover : MonoBehaviour
     }
 
     public void TwitterLink(){
+        Application.OpenURL(linkButton.GetComponentInChildren<Text>().text);
     }
 }
