@@ -1,0 +1,41 @@
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class EndingTests
+{
+    [Fact]
+    public void Job24_BuyingStartsTheTakeoverThePlayerRisesAndTheGameEnds()
+    {
+        string screen = Play.Run(5, Play.Buy(1) + "wait 30");
+        foreach (var line in new[] { "on Dura", "off Crosshair", "text Speech: - You did the job...", "sound The End", "off Main Light", "on Main Light" })
+            Assert.Contains(line, screen);
+        Assert.Null(Play.Get<PlayerController>("Player"));
+        screen = Play.More("wait 30");
+        Assert.Contains("text End Text: The End", screen);
+        Assert.Contains("sound Scream", screen);
+        Assert.Contains("quit", screen);
+        Assert.True(Play.Find("Player").transform.position.y > 3860);
+    }
+
+    [Fact]
+    public void Job25_TakingTheRifleEndsInTheThanksAndQuits()
+    {
+        string screen = Play.Run(7, Play.Strafe(-1) + Play.Click + "wait 12");
+        Assert.Contains("sound Torture", screen);
+        Assert.Contains("sound Rifle", screen);
+        Assert.Equal(Color.black, Play.Get<Image>("Black Screen").color);
+        screen = Play.More("wait 60");
+        Assert.Contains("text Thanks: Thank you for playing", screen);
+        Assert.Contains("quit", screen);
+    }
+
+    [Fact]
+    public void TakingTheKnifeShowsTheArmsAndHidesTheKnife()
+    {
+        string screen = Play.Run(7, Play.Strafe(1) + Play.Click + "wait 11");
+        Assert.Contains("on Knife Arms", screen);
+        Assert.Contains("sound Knife", screen);
+        Assert.False(Play.Get<MeshRenderer>("Knife").enabled);
+    }
+}
