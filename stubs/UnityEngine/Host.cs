@@ -112,20 +112,19 @@ namespace UnityEngine
             }
         }
 
-        internal static IEnumerable<MonoBehaviour> Scripts() => Components<MonoBehaviour>().Where(s => !s.destroyed);
+        internal static IEnumerable<MonoBehaviour> Scripts() => Components<MonoBehaviour>();
 
         static void Each(string message)
         {
             foreach (var script in Scripts())
-                if (script.started && script.enabled && !script.destroyed && script.gameObject.activeInHierarchy)
+                if (script.started && script.enabled && script.gameObject.activeInHierarchy)
                     Call(script, message);
         }
 
         /// <summary>Physics messages reach disabled scripts too.</summary>
         internal static void Send(GameObject target, string message, object argument)
         {
-            foreach (var script in target.components.OfType<MonoBehaviour>().ToArray())
-                if (!script.destroyed) Call(script, message, argument);
+            foreach (var script in target.components.OfType<MonoBehaviour>().ToArray()) Call(script, message, argument);
         }
 
         internal static object Call(MonoBehaviour script, string message, params object[] arguments)
