@@ -81,7 +81,7 @@ namespace UnityEngine
             float delta = FrameTime * Time.timeScale;
             Time.now += delta;
             Time.deltaTime = delta;
-            foreach (var script in Scripts())
+            foreach (var script in Components<MonoBehaviour>())
                 if (!script.started && script.enabled && script.gameObject.activeInHierarchy)
                 {
                     script.started = true;
@@ -112,11 +112,9 @@ namespace UnityEngine
             }
         }
 
-        internal static IEnumerable<MonoBehaviour> Scripts() => Components<MonoBehaviour>();
-
         static void Each(string message)
         {
-            foreach (var script in Scripts())
+            foreach (var script in Components<MonoBehaviour>())
                 if (script.started && script.enabled && script.gameObject.activeInHierarchy)
                     Call(script, message);
         }
@@ -236,7 +234,7 @@ namespace UnityEngine
         {
             if (Host.HasQuit) return;
             Host.HasQuit = true;
-            foreach (var script in Host.Scripts().Where(s => s.started)) Host.Call(script, "OnApplicationQuit");
+            foreach (var script in Host.Components<MonoBehaviour>().Where(s => s.started)) Host.Call(script, "OnApplicationQuit");
             Host.Show("quit");
         }
 
