@@ -48,11 +48,11 @@ public class Cachier : MonoBehaviour
         product.transform.position = Vector3.Lerp(product.transform.position, bag.position, 2.75f * Time.deltaTime);
         arm.localRotation = Quaternion.Lerp(arm.localRotation, Quaternion.Euler(goodEulerAngles), 3.5f * Time.deltaTime);
         toSound = true;
-        product.SetActive(false);
-        // toPay stays true until destroyDelta (0.7 s) after the last charge. After that, Update
-        // eases the arm back to its start angles.
+        // toPay stays true until destroyDelta (0.7 s) after the last charge. Then the product is
+        // put away, and Update eases the arm back to its start angles.
         if (Time.time >= timeToDestroy)
         {
+            product.SetActive(false);
             toPay = false;
         }
     }
@@ -64,6 +64,7 @@ public class Cachier : MonoBehaviour
             DestroyableObject destroyable = collision.gameObject.GetComponent<DestroyableObject>();
             if (collision.gameObject != null && collision.gameObject.transform.position.x <= -3.1f)
             {
+                if (toPay) product.SetActive(false);
                 product  = collision.gameObject;
                 Rigidbody rg = product.GetComponent<Rigidbody>();
                 // If the balance left is below this item's cost, money becomes 100. For example,

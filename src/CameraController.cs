@@ -9,7 +9,7 @@ public class CameraController : MonoBehaviour
 
     private void Start()
     {
-        path = Application.persistentDataPath + "\\FUCKYOUASSHOLE";
+        path = Application.persistentDataPath + "/FUCKYOUASSHOLE";
         Cursor.lockState = CursorLockMode.Locked;
         LoadingData();
     }

@@ -134,9 +134,9 @@ public class FourthDayPlayer : MonoBehaviour
         cameraController = Camera.main.GetComponent<CameraController>();
         characterController = GetComponent<CharacterController>();
         #region Writing Data
-        path_1 = Application.persistentDataPath + "\\" + "DATA_1";
-        path_2 = Application.persistentDataPath + "\\" + "DATA_2";
-        path_3 = Application.persistentDataPath + "\\" + "DATA_3";
+        path_1 = Application.persistentDataPath + "/" + "DATA_1";
+        path_2 = Application.persistentDataPath + "/" + "DATA_2";
+        path_3 = Application.persistentDataPath + "/" + "DATA_3";
 
         dataText.text += File.Exists(path_1) ? "- " + ReadingData(path_1) + "\n" : "- Has not bought unprescripted products" + "\n";
         dataText.text += File.Exists(path_2) ? "- " + ReadingData(path_2) + "\n" : "- Has not used toilet" + "\n";

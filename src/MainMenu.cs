@@ -23,14 +23,14 @@ public class MainMenu : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
-        path = Application.persistentDataPath + "\\FUCKYOUASSHOLE";
+        path = Application.persistentDataPath + "/FUCKYOUASSHOLE";
         Cursor.lockState = CursorLockMode.Confined;
         source = GetComponent<AudioSource>();
         sensivitySlider.value = cameraController.mouseSensivity;
 
-        path_1 = Application.persistentDataPath + "\\DATA_1";
-        path_2 = Application.persistentDataPath + "\\DATA_2";
-        path_3 = Application.persistentDataPath + "\\DATA_3";
+        path_1 = Application.persistentDataPath + "/DATA_1";
+        path_2 = Application.persistentDataPath + "/DATA_2";
+        path_3 = Application.persistentDataPath + "/DATA_3";
     }
 
     public void Play()

@@ -123,9 +123,9 @@ public class PlayerController : MonoBehaviour
 
         cameraController = mainCamera.GetComponent<CameraController>();
 
-        path_1 = Application.persistentDataPath + "\\DATA_1";
-        path_2 = Application.persistentDataPath + "\\DATA_2";
-        path_3 = Application.persistentDataPath + "\\DATA_3";
+        path_1 = Application.persistentDataPath + "/DATA_1";
+        path_2 = Application.persistentDataPath + "/DATA_2";
+        path_3 = Application.persistentDataPath + "/DATA_3";
         if (File.Exists(path_3))
         {
             using (StreamReader sr = new StreamReader(path_3))
@@ -554,7 +554,7 @@ public class PlayerController : MonoBehaviour
 
     private float NumberLerp(float a, float b, float t)
     {
-        Mathf.Clamp01(t);
+        t = Mathf.Clamp01(t);
         return a + (b - a) * t;
     }
 

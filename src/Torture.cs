@@ -144,7 +144,7 @@ public class Torture : MonoBehaviour
 
     private void Knife()
     {
-        if (mainCamera.transform.localRotation.x > 26.235f && Time.time < timeToLookAtArms)
+        if (mainCamera.transform.localEulerAngles.x > 26.235f && Time.time < timeToLookAtArms)
         {
             mainCamera.transform.localRotation = Quaternion.Lerp(mainCamera.transform.localRotation, Quaternion.Euler(0f, 0f, 0f), 1f * Time.deltaTime);
         }

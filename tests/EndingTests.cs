@@ -31,9 +31,12 @@ public class EndingTests
     }
 
     [Fact]
-    public void TakingTheKnifeShowsTheArmsAndHidesTheKnife()
+    public void TakingTheKnifeLevelsTheCameraShowsTheArmsAndHidesTheKnife()
     {
-        string screen = Play.Run(7, Play.Strafe(1) + Play.Click + "wait 11");
+        string lookUp = "axis \"Mouse Y\" 0.05; wait 0.5; axis \"Mouse Y\" 0;";
+        string screen = Play.Run(7, lookUp + Play.Strafe(1) + Play.Click + "wait 1.2");
+        Assert.InRange(Play.Find("Main Camera").transform.localEulerAngles.x, 359.5f, 360f);
+        screen += Play.More("wait 10");
         Assert.Contains("on Knife Arms", screen);
         Assert.Contains("sound Knife", screen);
         Assert.False(Play.Get<MeshRenderer>("Knife").enabled);

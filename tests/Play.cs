@@ -50,5 +50,5 @@ static class Play
     public static T Get<T>(string name) => Find(name).GetComponent<T>();
 
     /// <summary>A saved-data file, under the path the scripts build.</summary>
-    public static string Data(string name) => Application.persistentDataPath + "\\" + name;
+    public static string Data(string name) => Application.persistentDataPath + "/" + name;
 }
