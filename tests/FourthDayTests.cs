@@ -6,8 +6,7 @@ using Xunit;
 
 public class FourthDayTests
 {
-    const string ReadBothPapers = "wait 0.1;" + "axis Horizontal 1; wait 0.8; axis Horizontal 0;" + Play.Click + "key E;"
-        + "axis Horizontal 1; wait 0.4; axis Horizontal 0;" + Play.Click + "key E;";
+    static readonly string ReadBothPapers = "wait 0.1;" + Play.Strafe(2) + Play.Click + "key E;" + Play.Strafe(1) + Play.Click + "key E;";
 
     // From the papers at x 3: to x 4.911, through the toilet door and the ToiletTrigger, up to the window.
     static readonly string IntoTheToilet = ReadBothPapers + Play.Strafe(1.911f) + Play.Walk(2) + Play.Click + "wait 2;" + Play.Walk(4.5f);
