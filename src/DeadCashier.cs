@@ -5,8 +5,7 @@ public class DeadCashier : MonoBehaviour
     [SerializeField] private GameObject player;
     private void Update()
     {
-        Vector3 direction = new Vector3(0, 0, 1);
-        direction = player.transform.TransformDirection(direction);
+        Vector3 direction = player.transform.TransformDirection(Vector3.forward);
         // Faces the player's forward direction, then uses that rotation's right vector as forward,
         // a quarter turn, with a fixed -37.5 degree roll.
         transform.LookAt(transform.position + direction);

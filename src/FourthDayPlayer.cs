@@ -168,7 +168,7 @@ public class FourthDayPlayer : MonoBehaviour
     private void RayChecker()
     {
         RaycastHit propHit;
-        if (Physics.Raycast(Camera.main.gameObject.transform.position, Camera.main.gameObject.transform.forward, out propHit, maxRayDistance, propLayer))
+        if (Physics.Raycast(Camera.main.transform.position, Camera.main.transform.forward, out propHit, maxRayDistance, propLayer))
         {
             if (propHit.transform.gameObject.layer == 15)
             {
@@ -183,7 +183,7 @@ public class FourthDayPlayer : MonoBehaviour
                         }
                         directorTaskList.SetActive(true);
                         directorDoorIndicator.SetActive(false);
-                        propHit.transform.gameObject.transform.GetChild(0).gameObject.SetActive(false);
+                        propHit.transform.GetChild(0).gameObject.SetActive(false);
                         realWarehouseTaskList.SetActive(true);
                         inTaskList = true;
                         door_1.transform.localEulerAngles = new Vector3(0, 0, 70f);
@@ -199,8 +199,8 @@ public class FourthDayPlayer : MonoBehaviour
                         }
 
                         warehouseTaskList.SetActive(true);
-                        propHit.transform.gameObject.transform.GetChild(0).gameObject.SetActive(false);
-                        propHit.transform.gameObject.transform.GetChild(1).gameObject.SetActive(false);
+                        propHit.transform.GetChild(0).gameObject.SetActive(false);
+                        propHit.transform.GetChild(1).gameObject.SetActive(false);
                         inTaskList = true;
                         toiletIndicator.SetActive(true);
                         lastToiletIndicator.SetActive(true);
@@ -212,7 +212,7 @@ public class FourthDayPlayer : MonoBehaviour
             }
         }
         RaycastHit toiletHit;
-        if (Physics.Raycast(Camera.main.gameObject.transform.position, Camera.main.gameObject.transform.forward, out toiletHit, (maxRayDistance / 5.75f), toiletTaskLayer))
+        if (Physics.Raycast(Camera.main.transform.position, Camera.main.transform.forward, out toiletHit, (maxRayDistance / 5.75f), toiletTaskLayer))
         {
             productScanner.text = "Open [LMB]";
             if (inputInteract)
@@ -228,7 +228,7 @@ public class FourthDayPlayer : MonoBehaviour
         }
 
         RaycastHit killRay;
-        if (Physics.Raycast(Camera.main.gameObject.transform.position, Camera.main.gameObject.transform.forward, out killRay, 1000f, propLayer))
+        if (Physics.Raycast(Camera.main.transform.position, Camera.main.transform.forward, out killRay, 1000f, propLayer))
         {
             if ((killRay.transform.gameObject.tag == "Scary Creature") && playerController.flashLight.activeSelf && !inTaskList)
             {
@@ -242,10 +242,10 @@ public class FourthDayPlayer : MonoBehaviour
             }
         }
 
-        if (Physics.Raycast(Camera.main.gameObject.transform.position, Camera.main.gameObject.transform.forward, maxRayDistance, LayerMask.GetMask("Box")) && oneTimePushBox)
+        if (Physics.Raycast(Camera.main.transform.position, Camera.main.transform.forward, maxRayDistance, LayerMask.GetMask("Box")) && oneTimePushBox)
         {
             productScanner.text = "Push [Hold LMB]";
-            isPushingBox = Input.GetMouseButton(0) ? true : false;
+            isPushingBox = Input.GetMouseButton(0);
         }
         else
         {
@@ -253,7 +253,7 @@ public class FourthDayPlayer : MonoBehaviour
         }
 
         RaycastHit attackHit;
-        if (Physics.Raycast(Camera.main.gameObject.transform.position, Camera.main.gameObject.transform.forward, out attackHit, maxRayDistance - 0.25f, LayerMask.GetMask("Dead")))
+        if (Physics.Raycast(Camera.main.transform.position, Camera.main.transform.forward, out attackHit, maxRayDistance - 0.25f, LayerMask.GetMask("Dead")))
         {
             if (attackHit.collider.gameObject.tag == "TalkCreature")
             {
@@ -266,7 +266,7 @@ public class FourthDayPlayer : MonoBehaviour
         }
 
 
-        if (Physics.Raycast(Camera.main.gameObject.transform.position, Camera.main.gameObject.transform.forward, maxRayDistance, LayerMask.GetMask("LastCar")))
+        if (Physics.Raycast(Camera.main.transform.position, Camera.main.transform.forward, maxRayDistance, LayerMask.GetMask("LastCar")))
         {
             if (inputInteract)
             {

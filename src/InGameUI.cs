@@ -20,16 +20,16 @@ public class InGameUI : MonoBehaviour
 
     void Start()
     {
-        listener = Camera.main.gameObject.GetComponent<AudioListener>();
+        listener = Camera.main.GetComponent<AudioListener>();
         listener.enabled = true;
     }
     void Update()
     {
-        if ((Input.GetKeyDown(KeyCode.Escape)) && !pause && toPause)
+        if (Input.GetKeyDown(KeyCode.Escape) && !pause && toPause)
         {
             PauseGame();
         }
-        else if ((Input.GetKeyDown(KeyCode.Escape) && pause))
+        else if (Input.GetKeyDown(KeyCode.Escape) && pause)
         {
             ResumeGame();
         }

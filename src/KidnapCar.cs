@@ -67,7 +67,7 @@ public class KidnapCar : MonoBehaviour
         }
 
         cameraController = Camera.main.GetComponent<CameraController>();
-        startShoulderPosition = shoulder.transform.localRotation;
+        startShoulderPosition = shoulder.localRotation;
         startElbowPosition = elbow.localRotation;
         startHandPosition = hand.localRotation;
         
@@ -142,7 +142,7 @@ public class KidnapCar : MonoBehaviour
 
     private void Update()
     {
-        Vector3 pos = new Vector3(player.transform.position.x, head.transform.position.y, player.transform.position.z);
+        Vector3 pos = new Vector3(player.position.x, head.transform.position.y, player.position.z);
         head.transform.LookAt(pos);
 
         speed = Mathf.Clamp(speed, 0f, 100f);
@@ -193,7 +193,7 @@ public class KidnapCar : MonoBehaviour
 
             if (notToCheckForInput)
             {
-                Camera.main.transform.localRotation = Quaternion.Lerp(cameraController.gameObject.transform.localRotation, Quaternion.Euler(0f, 360f, 0f), 1.5f * Time.deltaTime);
+                Camera.main.transform.localRotation = Quaternion.Lerp(cameraController.transform.localRotation, Quaternion.Euler(0f, 360f, 0f), 1.5f * Time.deltaTime);
             }
         }
     }
@@ -205,7 +205,7 @@ public class KidnapCar : MonoBehaviour
 
         for (int i = 0; i < str.Length; i++)
         {
-            directSpeech.text += str[i].ToString();
+            directSpeech.text += str[i];
             yield return new WaitForSeconds(timeToDrawTheNextCharacter);
         }
         yield return new WaitForSeconds(timeToDisAppear);

@@ -102,7 +102,7 @@ public class PlayerController : MonoBehaviour
         pickUpSource = mainCamera.GetComponent<AudioSource>();
 
         mainCamera.GetComponent<CameraController>().enabled = true;
-        GetComponent<PlayerController>().enabled = true;
+        enabled = true;
         flashLight.SetActive(false);
 
         character = GetComponent<CharacterController>();
@@ -118,7 +118,7 @@ public class PlayerController : MonoBehaviour
         flashlightAudio = transform.GetChild(transform.childCount - 2).GetComponent<AudioSource>();
 
 
-        peeParticles = transform.GetChild(3).gameObject.GetComponent<ParticleSystem>();
+        peeParticles = transform.GetChild(3).GetComponent<ParticleSystem>();
         peeSound = peeParticles.GetComponent<AudioSource>();
 
         cameraController = mainCamera.GetComponent<CameraController>();
@@ -375,8 +375,7 @@ public class PlayerController : MonoBehaviour
         {
             if (product.tag == shoppingListPositions[i].text)
             {
-                string text = shoppingListPositions[i].text;
-                shoppingListPositions[i].text = text + " - done";
+                shoppingListPositions[i].text += " - done";
 
                 mustBuyProducts -= 1;
                 break;

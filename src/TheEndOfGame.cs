@@ -47,7 +47,7 @@ public class TheEndOfGame : MonoBehaviour
     IEnumerator TextAppearing(string str,float timeToStart,float timeToDisappear)
     {
         yield return new WaitForSeconds(timeToStart);
-        foreach(char letter in str.ToCharArray()){
+        foreach(char letter in str){
             directSpeech.text += letter;
             yield return new WaitForSeconds(0.05f);
         }
@@ -57,7 +57,7 @@ public class TheEndOfGame : MonoBehaviour
     }
     void EndMethod(){
         if(oneTimePlay){ 
-            StartCoroutine(TextAppearing("- You did the job... You passed through your scariest memory... Now it's time to go... Good luck, Andrew Nelson...",00,5));
+            StartCoroutine(TextAppearing("- You did the job... You passed through your scariest memory... Now it's time to go... Good luck, Andrew Nelson...",0,5));
             oneTimePlay = false;
             moneyUI.SetActive(false);
         } 
