@@ -28,13 +28,13 @@ public class KidnapCar : MonoBehaviour
     private Vector3 finalHeadRotation = new Vector3(80f, -90f, 0f);
     private Vector3 startRotation = new Vector3(23f, -175f, -80f);
 
-    private Vector3 shoulderPosition = new Vector3(-6, 47, 40);
-    private Vector3 elbowPosition = new Vector3(-74.6f, 169f, -115.5f);
-    private Vector3 handPosition = new Vector3(-32.5f, 21, -23);
+    private Vector3 shoulderRotation = new Vector3(-6, 47, 40);
+    private Vector3 elbowRotation = new Vector3(-74.6f, 169f, -115.5f);
+    private Vector3 handRotation = new Vector3(-32.5f, 21, -23);
 
-    private Quaternion startShoulderPosition;
-    private Quaternion startElbowPosition;
-    private Quaternion startHandPosition;
+    private Quaternion startShoulderRotation;
+    private Quaternion startElbowRotation;
+    private Quaternion startHandRotation;
 
     private float speed = 2.8f;
     private float aColor = 1.1f;
@@ -67,9 +67,9 @@ public class KidnapCar : MonoBehaviour
         }
 
         cameraController = Camera.main.GetComponent<CameraController>();
-        startShoulderPosition = shoulder.localRotation;
-        startElbowPosition = elbow.localRotation;
-        startHandPosition = hand.localRotation;
+        startShoulderRotation = shoulder.localRotation;
+        startElbowRotation = elbow.localRotation;
+        startHandRotation = hand.localRotation;
         
     }
 
@@ -167,9 +167,9 @@ public class KidnapCar : MonoBehaviour
         {
             if (!toStopGivingArm)
             {
-                shoulder.localRotation = Quaternion.Slerp(shoulder.localRotation, Quaternion.Euler(shoulderPosition), 3 * Time.deltaTime);
-                elbow.localRotation = Quaternion.Slerp(elbow.localRotation, Quaternion.Euler(elbowPosition), 3 * Time.deltaTime);
-                hand.localRotation = Quaternion.Slerp(hand.localRotation, Quaternion.Euler(handPosition), 3 * Time.deltaTime);
+                shoulder.localRotation = Quaternion.Slerp(shoulder.localRotation, Quaternion.Euler(shoulderRotation), 3 * Time.deltaTime);
+                elbow.localRotation = Quaternion.Slerp(elbow.localRotation, Quaternion.Euler(elbowRotation), 3 * Time.deltaTime);
+                hand.localRotation = Quaternion.Slerp(hand.localRotation, Quaternion.Euler(handRotation), 3 * Time.deltaTime);
             }
             
             howToTakePillColorA = Mathf.Clamp(howToTakePillColorA, 0f, 1f);
@@ -233,9 +233,9 @@ public class KidnapCar : MonoBehaviour
                 if (!pill.activeSelf)
                 {
                     toStopGivingArm = true;
-                    shoulder.localRotation = Quaternion.Slerp(shoulder.localRotation, startShoulderPosition, 0.5f * Time.deltaTime);
-                    elbow.localRotation = Quaternion.Slerp(elbow.localRotation, startElbowPosition, 0.5f * Time.deltaTime);
-                    hand.localRotation = Quaternion.Slerp(hand.localRotation, startHandPosition, 0.5f * Time.deltaTime);
+                    shoulder.localRotation = Quaternion.Slerp(shoulder.localRotation, startShoulderRotation, 0.5f * Time.deltaTime);
+                    elbow.localRotation = Quaternion.Slerp(elbow.localRotation, startElbowRotation, 0.5f * Time.deltaTime);
+                    hand.localRotation = Quaternion.Slerp(hand.localRotation, startHandRotation, 0.5f * Time.deltaTime);
                 }
             }
         }

@@ -188,23 +188,23 @@ public class PlayerController : MonoBehaviour
                 {
                     if (hit.transform.gameObject.GetComponent<StandartDoor>())
                     {
-                        StandartDoor Script = hit.transform.gameObject.GetComponent<StandartDoor>();
+                        StandartDoor door = hit.transform.gameObject.GetComponent<StandartDoor>();
 
-                        if (Script.toClose)
+                        if (door.toClose)
                         {
-                            Script.toOpen = true;
-                            Script.toClose = false;
-                            Script.toPlaySound = true;
+                            door.toOpen = true;
+                            door.toClose = false;
+                            door.toPlaySound = true;
                         }
-                        else if (Script.toOpen)
+                        else if (door.toOpen)
                         {
-                            Script.toClose = true;
-                            Script.toOpen = false;
-                            Script.toPlaySound = true;
+                            door.toClose = true;
+                            door.toOpen = false;
+                            door.toPlaySound = true;
                         }
-                        else if (Script.permanentClose)
+                        else if (door.permanentClose)
                         {
-                            Script.toPlaySound = true;
+                            door.toPlaySound = true;
                         }
                     }
 

@@ -15,19 +15,19 @@ public class TheEndOfGame : MonoBehaviour
     [SerializeField] Transform heaven;
     [SerializeField] AudioSource screamSound;
     AudioSource source;
-    bool one = true,toStartCoroutine=true,toEndIt,toGo,toFuck;
+    bool oneTimeTakeover = true,toStartCoroutine=true,toEndIt,toGo,toRise;
     [SerializeField] Text directSpeech;
     bool oneTimePlay = true, toScream=true, oneTimePlayEndSound = true;
 
     float aColorEndText;
-    float timeToTurnLightOn = 0, timeToGoToHeaven = 0,toText;
+    float timeToTurnLightOn = 0, timeToGoToHeaven = 0,endTextProgress;
     // Start is called before the first frame update
     void Start(){source = GetComponent<AudioSource>();}
     /// <summary>
     /// Each pass takes roughly 1.3–2.6 s, so nine passes last about 11–23 s. The light is left on
     /// before the rise starts 2 s later.
     /// </summary>
-    IEnumerator flashingLight(){
+    IEnumerator FlashingLight(){
         for (int i = 0; i < 9; i++)
         {
             mainLight.SetActive(false);
@@ -53,7 +53,7 @@ public class TheEndOfGame : MonoBehaviour
         }
         yield return new WaitForSeconds(timeToDisappear);
         directSpeech.text = "";
-        toFuck = true;
+        toRise = true;
     }
     void EndMethod(){
         if(oneTimePlay){ 
@@ -61,7 +61,7 @@ public class TheEndOfGame : MonoBehaviour
             oneTimePlay = false;
             moneyUI.SetActive(false);
         } 
-        if(toFuck){
+        if(toRise){
             if(oneTimePlayEndSound==true){
                 source.Play();
                 oneTimePlayEndSound=false;
@@ -76,7 +76,7 @@ public class TheEndOfGame : MonoBehaviour
             // The flicker waits until both the farewell line has finished and 7.5 s have passed
             // since the purchase.
             if(Time.time >= timeToTurnLightOn && toStartCoroutine==true){
-                StartCoroutine(flashingLight());
+                StartCoroutine(FlashingLight());
                 toStartCoroutine = false;
             }
         }
@@ -86,15 +86,15 @@ public class TheEndOfGame : MonoBehaviour
     void Update()
     {
         heaven.position = new Vector3(player.transform.position.x,heaven.position.y,player.transform.position.z);
-        // one makes the takeover run once. After that, the destroyed PlayerController cannot be
-        // restored.
-        if(cashier.product!=null && one){
+        // oneTimeTakeover makes the takeover run once. After that, the destroyed PlayerController
+        // cannot be restored.
+        if(cashier.product!=null && oneTimeTakeover){
             crossHair.SetActive(false);
             player.transform.eulerAngles = new Vector3(0,180,0);
             mainCamera.transform.eulerAngles = new Vector3(0,180,0);
             mainCamera.GetComponent<CameraController>().enabled=false;
             player.GetComponent<MeshRenderer>().enabled = false;
-            one = false;
+            oneTimeTakeover = false;
             toEndIt = true;
             Destroy(player.GetComponent<PlayerController>());
             timeToTurnLightOn = Time.time+7.5f;
@@ -122,18 +122,18 @@ public class TheEndOfGame : MonoBehaviour
                     // Advances 0.005 per physics step. At a 0.02 s step that is 0.25 per second:
                     // the text fades in for 4 s, holds until 1.25, then fades out. The scream
                     // plays at 2.775 and the game quits at 3.4, about 13.6 s in.
-                    toText+=0.005f;
-                    if(toText<=1){
+                    endTextProgress+=0.005f;
+                    if(endTextProgress<=1){
                         aColorEndText+=0.005f;
                     }
-                    else if(toText>=1.25f){
+                    else if(endTextProgress>=1.25f){
                         aColorEndText-=0.005f;
                     }
-                    if(toText>=2.775f && toScream){
+                    if(endTextProgress>=2.775f && toScream){
                         screamSound.Play();
                         toScream = false;
                     }
-                    if(toText>=3.4f){
+                    if(endTextProgress>=3.4f){
                         // Quit does nothing in the editor, so the log shows this point was
                         // reached.
                         Application.Quit();

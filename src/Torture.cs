@@ -29,7 +29,7 @@ public class Torture : MonoBehaviour
     [SerializeField]
     private Text thankingText;
 
-    private float timeToTorture, schetchik, timeToLookAtArms;
+    private float timeToTorture, endScreenCounter, timeToLookAtArms;
     private float alphaTextColor = -1.5f;
     private bool toShotHead, toHeartBeat, toStabKnife;
     private bool oneTimePlaySound = true;
@@ -69,23 +69,23 @@ public class Torture : MonoBehaviour
 
     private void EndScreen()
     {
-        schetchik += 0.005f;
+        endScreenCounter += 0.005f;
         blackScreenImage.color = Color.black;
 
         heartbeatAudioSource.Stop();
 
-        if (schetchik < 10f)
+        if (endScreenCounter < 10f)
         {
             alphaTextColor += 0.001f;
             thankingText.color = new Color(1, 1, 1, alphaTextColor);
         }
-        else if (schetchik >= 13f)
+        else if (endScreenCounter >= 13f)
         {
             alphaTextColor -= 0.01f;
             thankingText.color = new Color(1, 1, 1, alphaTextColor);
         }
 
-        if (schetchik >= 18f)
+        if (endScreenCounter >= 18f)
         {
             Application.Quit();
             Debug.Log("Quit!");
