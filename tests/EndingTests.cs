@@ -5,7 +5,7 @@ using Xunit;
 public class EndingTests
 {
     [Fact]
-    public void Job24_BuyingStartsTheTakeoverThePlayerRisesAndTheGameEnds()
+    public void BuyingStartsTheTakeoverThePlayerRisesAndTheGameEnds()
     {
         string screen = Play.Run(5, Play.Buy(1) + "wait 30");
         foreach (var line in new[] { "on Dura", "off Crosshair", "text Speech: - You did the job...", "sound The End", "off Main Light", "on Main Light" })
@@ -19,7 +19,7 @@ public class EndingTests
     }
 
     [Fact]
-    public void Job25_TakingTheRifleEndsInTheThanksAndQuits()
+    public void TakingTheRifleEndsInTheThanksAndQuits()
     {
         string screen = Play.Run(7, Play.Strafe(-1) + Play.Click + "wait 12");
         Assert.Contains("sound Torture", screen);

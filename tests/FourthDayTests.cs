@@ -12,7 +12,7 @@ public class FourthDayTests
     static readonly string IntoTheToilet = ReadBothPapers + Play.Strafe(1.911f) + Play.Walk(2) + Play.Click + "wait 2;" + Play.Walk(4.5f);
 
     [Fact]
-    public void Job16_TheReportShowsEarlierDaysAndTheUserName()
+    public void TheReportShowsEarlierDaysAndTheUserName()
     {
         Play.Fresh();
         File.WriteAllText(Play.Data("DATA_1"), "Has bought unprescripted products\n");
@@ -26,7 +26,7 @@ public class FourthDayTests
     }
 
     [Fact]
-    public void Job17_TheLightTriggerPutsTheLightsOutAndTheFlashlightMakesTheCreatureVanish()
+    public void TheLightTriggerPutsTheLightsOutAndTheFlashlightMakesTheCreatureVanish()
     {
         string screen = Play.Run(4, Play.Walk(3.75f) + "wait 0.5; key E; wait 0.5");
         foreach (var line in new[] { "text Help Text: [F] - Flashlight", "sound Creepy Music", "off Main Light", "off Cashier", "on Scary Creature" })
@@ -40,7 +40,7 @@ public class FourthDayTests
     }
 
     [Fact]
-    public void Job18_TaskListsReadCloseSwingDoorsAndUnlockTheToilet()
+    public void TaskListsReadCloseSwingDoorsAndUnlockTheToilet()
     {
         string screen = Play.Run(4, Play.Strafe(2) + Play.Click);
         Assert.Contains("on Director Task List", screen);
@@ -58,7 +58,7 @@ public class FourthDayTests
     }
 
     [Fact]
-    public void Job19_TheToiletLocksBehindAndTheWindowLeadsOutToTheLastCar()
+    public void TheToiletLocksBehindAndTheWindowLeadsOutToTheLastCar()
     {
         Play.Run(4, IntoTheToilet);
         Assert.True(Play.Get<StandartDoor>("Toilet Door").permanentClose);
@@ -69,7 +69,7 @@ public class FourthDayTests
     }
 
     [Fact]
-    public void Job20_TheDeadCashierAnswersAndTheBoxIsPushed()
+    public void TheDeadCashierAnswersAndTheBoxIsPushed()
     {
         string screen = Play.Run(4, Play.Strafe(-6) + Play.Click + "wait 5");
         Assert.Contains("text Speech: Me: Ma'am, you good?..", screen);
@@ -79,13 +79,13 @@ public class FourthDayTests
     }
 
     [Fact]
-    public void Job21_TheLastCarFadesOutToTheEnd()
+    public void TheLastCarFadesOutToTheEnd()
     {
         Assert.Contains("scene 5", Play.Run(4, IntoTheToilet + "key Mouse0; wait 5; key Mouse0; wait 13"));
     }
 
     [Fact]
-    public void Job22_TheDirectorDoorIndicatorComesOnceTheLightsAreOut()
+    public void TheDirectorDoorIndicatorComesOnceTheLightsAreOut()
     {
         Play.Run(4, "wait 1");
         Assert.False(Play.Find("Director Door Indicator").activeSelf);
@@ -93,7 +93,7 @@ public class FourthDayTests
     }
 
     [Fact]
-    public void Job28_TheDeadCashierFacesAcrossThePlayersView()
+    public void TheDeadCashierFacesAcrossThePlayersView()
     {
         Play.Run(4, "axis \"Mouse X\" 1; wait 0.5; axis \"Mouse X\" 0; wait 0.1");
         var angles = Play.Find("Dead Cashier").transform.eulerAngles;
@@ -102,7 +102,7 @@ public class FourthDayTests
     }
 
     [Fact]
-    public void Job29_TheLastOpeningDoorOpensWithItsSoundAndAScream()
+    public void TheLastOpeningDoorOpensWithItsSoundAndAScream()
     {
         string screen = Play.Run(4, ReadBothPapers + "wait 2");
         Assert.Contains("sound Last Door", screen);

@@ -6,7 +6,7 @@ using Xunit;
 public class MenuAndDriveTests
 {
     [Fact]
-    public void Job01_MenuButtonsSwapPanelsPlayAndQuit()
+    public void MenuButtonsSwapPanelsPlayAndQuit()
     {
         Play.Run(0, "click MainMenu.Settings");
         Assert.True(Play.Find("Settings").activeSelf && !Play.Find("Main Menu").activeSelf);
@@ -17,7 +17,7 @@ public class MenuAndDriveTests
     }
 
     [Fact]
-    public void Job02_SensitivityIsShownSavedAndReadByTheNextCamera()
+    public void SensitivityIsShownSavedAndReadByTheNextCamera()
     {
         Assert.Contains("text Sensitivity: 0.5", Play.Run(0, "click MainMenu.Settings; slider 0.5; wait 0.5"));
         Play.Run(2, "wait 0.1", keepData: true);
@@ -25,7 +25,7 @@ public class MenuAndDriveTests
     }
 
     [Fact]
-    public void Job04_OpeningDriveTurnsBrakesFadesAndLoadsTheStore()
+    public void OpeningDriveTurnsBrakesFadesAndLoadsTheStore()
     {
         Play.Run(1, "wait 8");
         Assert.InRange(Play.Find("Car").transform.eulerAngles.y, 88, 91);
@@ -37,7 +37,7 @@ public class MenuAndDriveTests
     }
 
     [Fact]
-    public void Job14_KidnapCarTalksFadesAndLoadsTheFourthDay()
+    public void KidnapCarTalksFadesAndLoadsTheFourthDay()
     {
         Assert.Contains("text Speech: She: It's just a beginning...", Play.Run(3, "wait 18"));
         Assert.True(Play.Get<Image>("Eyes").color.a >= 1);
@@ -46,7 +46,7 @@ public class MenuAndDriveTests
     }
 
     [Fact]
-    public void Job15_ThePillCanBeRefusedOnceThenTakenAndLoadsTheStore()
+    public void ThePillCanBeRefusedOnceThenTakenAndLoadsTheStore()
     {
         Assert.Contains("text Pill Hint: To take - [Y], To dismiss - [N]", Play.Run(6, "wait 36"));
         string screen = Play.More("key N; wait 12");
@@ -59,7 +59,7 @@ public class MenuAndDriveTests
     }
 
     [Fact]
-    public void Job26_EndDriveBrakesIntoTheWallCreditsScrollAndTheLinkOpens()
+    public void EndDriveBrakesIntoTheWallCreditsScrollAndTheLinkOpens()
     {
         Assert.Contains("open https://twitter.com", Play.Run(8, "click TextMover.TwitterLink"));
         string screen = Play.More("wait 12");

@@ -8,7 +8,7 @@ public class StoreTests
     static Transform Player => Play.Find("Player").transform;
 
     [Fact]
-    public void Job03_MouseLookTurnsThePlayerAndTiltsTheCameraWithinItsClamp()
+    public void MouseLookTurnsThePlayerAndTiltsTheCameraWithinItsClamp()
     {
         Play.Run(2, "axis \"Mouse X\" 1; axis \"Mouse Y\" -1; wait 2");
         Assert.InRange(Player.eulerAngles.y, 107.9f, 108.1f);
@@ -18,7 +18,7 @@ public class StoreTests
     }
 
     [Fact]
-    public void Job05_WalkingAndSprintingOnTheFloor()
+    public void WalkingAndSprintingOnTheFloor()
     {
         Play.Run(2, "wait 0.3;" + Play.Walk(2.5f));
         Assert.InRange(Player.position.z, -9.6f, -9.4f);
@@ -28,7 +28,7 @@ public class StoreTests
     }
 
     [Fact]
-    public void Job06_FlashlightTogglesWithFAndSounds()
+    public void FlashlightTogglesWithFAndSounds()
     {
         Assert.Contains("sound Flashlight Sound", Play.Run(2, "wait 0.1; key F"));
         Assert.True(Play.Find("Flashlight").activeSelf);
@@ -37,7 +37,7 @@ public class StoreTests
     }
 
     [Fact]
-    public void Job07_ShoppingListTogglesWithEShowingTheThreeProducts()
+    public void ShoppingListTogglesWithEShowingTheThreeProducts()
     {
         string screen = Play.Run(2, "wait 0.1; key E; wait 0.5");
         Assert.Contains("on Shopping List", screen);
@@ -48,7 +48,7 @@ public class StoreTests
     }
 
     [Fact]
-    public void Job08_DoorsOpenAndCloseOnClickTheLockedOneOnlySoundsTheAutomaticOneSlides()
+    public void DoorsOpenAndCloseOnClickTheLockedOneOnlySoundsTheAutomaticOneSlides()
     {
         Assert.Contains("sound Office Door", Play.Run(2, Play.Strafe(6) + Play.Click + "wait 2"));
         Assert.True(Play.Find("Office Door").transform.forward.x < -0.99f);
@@ -64,7 +64,7 @@ public class StoreTests
     }
 
     [Fact]
-    public void Job09_ProductsAreCarriedWithLeftButtonDroppedOnReleaseThrownWithRight()
+    public void ProductsAreCarriedWithLeftButtonDroppedOnReleaseThrownWithRight()
     {
         Play.Run(2, Play.Strafe(1) + "hold Mouse0; wait 1;" + Play.Strafe(1));
         var milk = Play.Find("Milk").transform;
@@ -78,7 +78,7 @@ public class StoreTests
     }
 
     [Fact]
-    public void Job10_CheckoutChargesMarksDoneBagsAndRecordsTheUnlistedProduct()
+    public void CheckoutChargesMarksDoneBagsAndRecordsTheUnlistedProduct()
     {
         string screen = Play.Run(2, Play.Buy(1));
         Assert.Contains("sound Counter", screen);
@@ -93,7 +93,7 @@ public class StoreTests
     }
 
     [Fact]
-    public void Job11_AfterAllThreeTheBagsAreTakenAndTheCarDrivesHome()
+    public void AfterAllThreeTheBagsAreTakenAndTheCarDrivesHome()
     {
         Play.Run(2, Play.Buy(1) + Play.Buy(2) + Play.Buy(3) + Play.Strafe(-4));
         string screen = Play.More(Play.Click + Play.Strafe(4) + Play.Walk(9) + Play.Click + "wait 2");
@@ -104,7 +104,7 @@ public class StoreTests
     }
 
     [Fact]
-    public void Job12_TheToiletRunsThePeeSequenceAndRecordsIt()
+    public void TheToiletRunsThePeeSequenceAndRecordsIt()
     {
         string screen = Play.Run(2, Play.Strafe(11) + Play.Click + "key Escape; wait 10");
         Assert.Contains("sound Pee", screen);
@@ -118,7 +118,7 @@ public class StoreTests
     }
 
     [Fact]
-    public void Job13_EscapePausesAndResumesAndMainMenuRestartsTheGame()
+    public void EscapePausesAndResumesAndMainMenuRestartsTheGame()
     {
         Assert.Contains("on Pause Menu", Play.Run(2, "wait 1; key Escape"));
         float paused = Time.time;
@@ -132,7 +132,7 @@ public class StoreTests
     }
 
     [Fact]
-    public void Job22_DayOneHelpTextHoldsUntilEAndDayThreeStreetLightFlickers()
+    public void DayOneHelpTextHoldsUntilEAndDayThreeStreetLightFlickers()
     {
         Assert.Contains("text Help Text: [E] - Shopping list", Play.Run(2, "wait 1"));
         Play.More("key E; wait 0.5");
@@ -143,7 +143,7 @@ public class StoreTests
     }
 
     [Fact]
-    public void Job23_SecurityCameraFollowsThePlayerAndBlinks()
+    public void SecurityCameraFollowsThePlayerAndBlinks()
     {
         string screen = Play.Run(2, Play.Strafe(3) + "wait 1.5");
         Assert.Contains("off Red Light", screen);
@@ -153,7 +153,7 @@ public class StoreTests
     }
 
     [Fact]
-    public void Job27_TheLampTogglesItsLightEveryFiftyMilliseconds()
+    public void TheLampTogglesItsLightEveryFiftyMilliseconds()
     {
         Play.Run(2);
         var light = Play.Get<Light>("Flickering Lamp");
@@ -168,7 +168,7 @@ public class StoreTests
     }
 
     [Fact]
-    public void Job30_SavedRunDataIsDeletedWhenTheGameQuits()
+    public void SavedRunDataIsDeletedWhenTheGameQuits()
     {
         Play.Run(2, Play.Buy(4));
         Assert.True(File.Exists(Play.Data("DATA_1")));
